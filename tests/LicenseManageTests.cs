@@ -43,5 +43,40 @@ namespace tests
             Assert.Equal(("Acme", "ops@acme.test", "HOST-1", "KEY-1"), (license.Company, license.Email, license.HostId, license.LicenseKey));
             Assert.Equal((DateTime.Today.AddDays(-1), DateTime.Today.AddDays(10)), (license.StartDate, license.ExpiryDate));
         }
+
+        [Fact]
+        public void NoLicenseOrAnotherHostsIsRefused()
+        {
+            var none = license_manage.ValidateLicenses();
+            StoreLicense("00000000-0000-0000-0000-000000000000", -1, 100);
+            var otherHost = license_manage.ValidateLicenses();
+
+            Assert.False(none.IsValid);
+            Assert.StartsWith("A valid license is required", none.Message);
+            Assert.Equal(none, otherHost);
+            Assert.False(license_manage.isLicensed);
+        }
+
+        [Fact]
+        public void LicenseOutsideItsDatesIsExpired()
+        {
+            StoreLicense(license_manage.GetHostId().ToLowerInvariant(), 1, 100);
+            Assert.Equal((false, "License is expired."), license_manage.ValidateLicenses());
+
+            StoreLicense(license_manage.GetHostId(), -100, -1);
+            Assert.Equal((false, "License is expired."), license_manage.ValidateLicenses());
+            Assert.False(license_manage.isLicensed);
+        }
+
+        [Fact]
+        public void LicenseNearItsEndWarnsAndFartherDoesNot()
+        {
+            StoreLicense(license_manage.GetHostId().ToLowerInvariant(), -1, 30);
+            Assert.Equal((true, "Your license will expire in 30 day(s). Please renew it soon."), license_manage.ValidateLicenses());
+            Assert.True(license_manage.isLicensed);
+
+            StoreLicense(license_manage.GetHostId(), -1, 31);
+            Assert.Equal((true, ""), license_manage.ValidateLicenses());
+        }
     }
 }
