@@ -44,23 +44,29 @@ namespace ESP_Data_Fetch
             if (WlanOpenHandle(2, IntPtr.Zero, out negotiatedVersion, out clientHandle) != 0)
                 throw new Exception("WlanOpenHandle failed");
 
-            IntPtr interfaceListPtr;
-            if (WlanEnumInterfaces(clientHandle, IntPtr.Zero, out interfaceListPtr) != 0)
-                throw new Exception("WlanEnumInterfaces failed");
-
-            int count = Marshal.ReadInt32(interfaceListPtr, 0);
-            IntPtr info = interfaceListPtr + 8;
-
-            for (int i = 0; i < count; i++)
+            IntPtr interfaceListPtr = IntPtr.Zero;
+            try
             {
-                WLAN_INTERFACE_INFO ifInfo = (WLAN_INTERFACE_INFO)Marshal.PtrToStructure(info + i * Marshal.SizeOf(typeof(WLAN_INTERFACE_INFO)), typeof(WLAN_INTERFACE_INFO));
+                if (WlanEnumInterfaces(clientHandle, IntPtr.Zero, out interfaceListPtr) != 0)
+                    throw new Exception("WlanEnumInterfaces failed");
 
-                if (WlanScan(clientHandle, ref ifInfo.InterfaceGuid, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero) != 0)
-                    throw new Exception("WlanScan failed");
+                int count = Marshal.ReadInt32(interfaceListPtr, 0);
+                IntPtr info = interfaceListPtr + 8;
+
+                for (int i = 0; i < count; i++)
+                {
+                    WLAN_INTERFACE_INFO ifInfo = (WLAN_INTERFACE_INFO)Marshal.PtrToStructure(info + i * Marshal.SizeOf(typeof(WLAN_INTERFACE_INFO)), typeof(WLAN_INTERFACE_INFO));
+
+                    if (WlanScan(clientHandle, ref ifInfo.InterfaceGuid, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero) != 0)
+                        throw new Exception("WlanScan failed");
+                }
             }
-
-            WlanFreeMemory(interfaceListPtr);
-            WlanCloseHandle(clientHandle, IntPtr.Zero);
+            finally
+            {
+                if (interfaceListPtr != IntPtr.Zero)
+                    WlanFreeMemory(interfaceListPtr);
+                WlanCloseHandle(clientHandle, IntPtr.Zero);
+            }
         }
     }
 

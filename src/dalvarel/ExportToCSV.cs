@@ -21,11 +21,11 @@ namespace dalvarel
 
             foreach (var line in rawLines)
             {
-                var decoded = WebUtility.UrlDecode(line);
-                var pairs = decoded.Split('&')
-                                   .Select(kv => kv.Split('='))
-                                   .Where(kv => kv.Length == 2)
-                                   .ToDictionary(kv => kv[0], kv => kv[1]);
+                var pairs = line.Split('&')
+                                .Select(kv => kv.Split('=').Select(WebUtility.UrlDecode).ToArray())
+                                .Where(kv => kv.Length == 2)
+                                .GroupBy(kv => kv[0])
+                                .ToDictionary(g => g.Key, g => g.Last()[1]);
 
                 foreach (var key in pairs.Keys)
                 {
@@ -40,7 +40,7 @@ namespace dalvarel
 
             foreach (var dict in parsedData)
             {
-                var row = headers.Select(h => dict.ContainsKey(h) ? "\"" + dict[h] + "\"" : "");
+                var row = headers.Select(h => dict.ContainsKey(h) ? "\"" + dict[h].Replace("\"", "\"\"") + "\"" : "");
                 csvBuilder.AppendLine(string.Join(",", row));
             }
             return csvBuilder.ToString();
@@ -56,9 +56,13 @@ namespace dalvarel
 
             foreach (var line in rawLines)
             {
+                if (string.IsNullOrWhiteSpace(line))
+                    continue;
                 var dict = new Dictionary<string, string>();
                 var doc = JsonDocument.Parse(line.Trim());
                 var root = doc.RootElement;
+                if (root.ValueKind != JsonValueKind.Object)
+                    continue;
 
                 if (root.TryGetProperty("di", out var diElement) && diElement.ValueKind == JsonValueKind.Object)
                 {
@@ -91,7 +95,7 @@ namespace dalvarel
 
             foreach (var dict in parsedData)
             {
-                var row = headers.Select(h => dict.ContainsKey(h) ? "\"" + dict[h] + "\"" : "");
+                var row = headers.Select(h => dict.ContainsKey(h) ? "\"" + dict[h].Replace("\"", "\"\"") + "\"" : "");
                 csvBuilder.AppendLine(string.Join(",", row));
             }
             return csvBuilder.ToString();
